@@ -1,6 +1,4 @@
-using System;
 using System.Drawing;
-using System.Linq;
 
 namespace Intel.SSR.Data.PlatformObject
 {
@@ -44,9 +42,7 @@ namespace Intel.SSR.Data.PlatformObject
         /// </summary>
         public static LedReadAccessTypes ConvertStringToLedReadAccessTypes(string accessType)
         {
-            return Enum.GetNames<LedReadAccessTypes>().Contains(accessType, StringComparer.OrdinalIgnoreCase)
-                ? Enum.Parse<LedReadAccessTypes>(accessType, true)
-                : LedReadAccessTypes.None;
+            return EnumNames.Parse<LedReadAccessTypes>(accessType);
         }
     }
 

@@ -1,6 +1,3 @@
-using System;
-using System.Linq;
-
 namespace Intel.SSR.Data.PlatformObject
 {
     /// <summary>
@@ -37,9 +34,7 @@ namespace Intel.SSR.Data.PlatformObject
         /// </summary>
         public static Port80ReadAccessTypes ConvertStringToPort80ReadAccessTypes(string accessType)
         {
-            return Enum.GetNames<Port80ReadAccessTypes>().Contains(accessType, StringComparer.OrdinalIgnoreCase)
-                ? Enum.Parse<Port80ReadAccessTypes>(accessType, true)
-                : Port80ReadAccessTypes.None;
+            return EnumNames.Parse<Port80ReadAccessTypes>(accessType);
         }
     }
 

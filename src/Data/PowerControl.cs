@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Intel.SSR.Data.PlatformObject
 {
@@ -91,9 +89,7 @@ namespace Intel.SSR.Data.PlatformObject
         /// </summary>
         public static PowerType ConvertStringToPowerType(string powerType)
         {
-            return Enum.GetNames<PowerType>().Contains(powerType, StringComparer.OrdinalIgnoreCase)
-                ? Enum.Parse<PowerType>(powerType, true)
-                : PowerType.None;
+            return EnumNames.Parse<PowerType>(powerType);
         }
     }
 

@@ -1,6 +1,3 @@
-using System;
-using System.Linq;
-
 namespace Intel.SSR.Data.PlatformObject
 {
     /// <summary>
@@ -45,9 +42,7 @@ namespace Intel.SSR.Data.PlatformObject
         /// </summary>
         public static VoltageReadAccessTypes ConvertStringToVoltageReadAccessTypes(string accessType)
         {
-            return Enum.GetNames<VoltageReadAccessTypes>().Contains(accessType, StringComparer.OrdinalIgnoreCase)
-                ? Enum.Parse<VoltageReadAccessTypes>(accessType, true)
-                : VoltageReadAccessTypes.None;
+            return EnumNames.Parse<VoltageReadAccessTypes>(accessType);
         }
     }
 
