@@ -83,9 +83,12 @@ namespace Intel.SSR.Services.ConfigManager
 
         private void ReadPort80Properties(XPathNavigator node)
         {
-            // Unlike the other sections, Port80 is not null-checked, so a file without a Port80
-            // element fails here. Its availability comes from the element text, not an IsAvailable
-            // attribute.
+            if (node == null)
+            {
+                return;
+            }
+
+            // Its availability comes from the element text, not an IsAvailable attribute.
             platformObject.IsPort80ReadingAvailible = Convert.ToBoolean(node.Value);
             if (!platformObject.IsPort80ReadingAvailible)
             {

@@ -120,10 +120,12 @@ namespace ConfigManager.Tests
         }
 
         [Fact]
-        public void ResetAndPowerFallBackToDefaultsWhenAbsent()
+        public void Port80ResetAndPowerFallBackToDefaultsWhenAbsent()
         {
-            var platform = Load(NoPort80);
+            var platform = Load("");
 
+            Assert.False(platform.IsPort80ReadingAvailible);
+            Assert.Empty(platform.Ports80);
             Assert.Equal(200, platform.Reset.PulseDuration);
             Assert.Equal((0, 0), (platform.Reset.GpioPin.PortNumber, platform.Reset.GpioPin.PinNumber));
             Assert.Equal((200, 5000), (platform.Power.PowerOnPulseDuration, platform.Power.PowerOffPulseDuration));
